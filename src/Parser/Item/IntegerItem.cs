@@ -1,0 +1,9 @@
+namespace Parser.Item
+{
+	internal class IntegerItem : MatheOperator
+	{
+		public IntegerItem(int i) {
+			value = i;
+		}
+	}
+}

@@ -1,0 +1,4 @@
+namespace Parser.Item
+{
+	internal class NullItem : MatheOperator {}
+}

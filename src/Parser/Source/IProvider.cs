@@ -1,0 +1,11 @@
+using Parser.Relative;
+using Parser.Util;
+
+namespace Parser.Source
+{
+	internal interface IProvider
+	{
+		MetaData getMetaData();
+		List getTuples();
+	}
+}

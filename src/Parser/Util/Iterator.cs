@@ -1,0 +1,8 @@
+namespace Parser.Util
+{
+	internal interface Iterator
+	{
+		bool hasNext();
+		object next();
+	}
+}

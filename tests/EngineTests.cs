@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using Parser;
+using Parser.Relative;
+using Xunit;
+
+public class EngineTests
+{
+	static readonly Engine file = new Engine("snapshots/0.xml");
+
+	/// <summary>
+	/// The column names, then each row, cells joined by "," and lines by "|".
+	/// </summary>
+	static string Run(string sql, Engine engine = null) {
+		IResultSet rs = (engine ?? file).Query(sql);
+		MetaData meta = rs.getMetaData();
+		string[] cells = new string[meta.getColumnCount()];
+		for (int i = 0; i < cells.Length; i++)
+			cells[i] = meta.getColumnName(i);
+		List<string> lines = new List<string> { string.Join(",", cells) };
+		while (rs.next()) {
+			for (int i = 0; i < cells.Length; i++)
+				cells[i] = rs.getString(i) ?? "NULL";
+			lines.Add(string.Join(",", cells));
+		}
+		return string.Join("|", lines);
+	}
+
+	static string Cores(string where) {
+		return Run("SELECT core FROM sys.cpu WHERE " + where);
+	}
+
+	[Fact]
+	public void QueriesADataFileAndTheCrossProductOfTables() {
+		Assert.Equal("core,sys.cpu.load|0,12.5|1,85|2,40.25|3,NULL", Run("SELECT core, sys.cpu.load FROM sys.cpu"));
+		Assert.Equal("net.eth.port,net.eth.rx,sys.cpu.core,sys.cpu.load,sys.cpu.state,sys.cpu.label|eth0,1200,0,12.5,ok,cpu_0|eth1,NULL,0,12.5,ok,cpu_0",
+			Run("SELECT * FROM net.eth, sys.cpu WHERE core = 0;"));
+		Assert.Equal("port,core|eth0,0|eth0,1|eth1,0|eth1,1", Run("select port, core from net.eth, sys.cpu where core < 2"));
+	}
+
+	[Fact]
+	public void FiltersWithComparisonsLogicLikeAndNull() {
+		Assert.Equal("core|1", Cores("core = 1 OR core = 2 AND load < 20"));
+		Assert.Equal("core|0|3", Cores("NOT core = 1 AND (core < 1 OR core >= 3) -- comment"));
+		Assert.Equal("core|1|2", Cores("core != 0 AND /* comment */ core <= 2 AND core > 0"));
+		Assert.Equal("core|0|2", Cores("load <> 85"));
+		Assert.Equal("core|3", Cores("load IS NULL"));
+		Assert.Equal("core|0|1|2", Cores("load is not null"));
+		Assert.Equal("core|3", Cores("label NOT LIKE 'cpu__'"));
+	}
+
+	[Fact]
+	public void LikeMatchesPercentUnderscoreAndEscapedCharacters() {
+		Assert.Equal("core|0|1|2", Cores("label LIKE 'cpu_%'"));
+		Assert.Equal("core|0|2", Cores("label LIKE 'cpu!_%' ESCAPE '!'"));
+		Assert.Equal("core|1", Cores("label LIKE '%!%%' ESCAPE '!'"));
+		Assert.Equal("core", Cores("label LIKE 'CPU%'"));
+	}
+
+	[Fact]
+	public void ProjectsColumnsLiteralsAndExpressionsWithNamesAndTypes() {
+		string sql = "SELECT core AS c, \"label\", [state] s, sys.cpu.load, load * 2, -core, +1.5, 0x1F, 'it''s', N'x', NULL FROM sys.cpu WHERE core = 1";
+		Assert.Equal("c,\"label\",s,sys.cpu.load,load * 2,-core,+1.5,0x1F,'it''s',N'x',NULL|1,cpu%1,hot,85,170,-1,1.5,31,it's,x,NULL", Run(sql));
+		MetaData meta = file.Query(sql).getMetaData();
+		Assert.Equal(new[] { 1, 3, 3, 2, 2, 1, 2, 1, 3, 3, 0 }, Array.ConvertAll(new[] { "c", "\"label\"", "s", "load", "load * 2", "-core", "+1.5", "0x1F", "'it''s'", "N'x'", "NULL" }, meta.getColumnType));
+	}
+
+	[Fact]
+	public void ArithmeticKeepsIntegersApartFromRealsAndPassesNullOn() {
+		Assert.Equal("7 / 2,7 / 2.0,7 - 2 * 3,(7 - 2) * -3,load + 1,core - NULL|3,3.5,1,-15,NULL,NULL", Run("SELECT 7 / 2, 7 / 2.0, 7 - 2 * 3, (7 - 2) * -3, load + 1, core - NULL FROM sys.cpu WHERE core = 3"));
+		Assert.Equal("core", Cores("load = NULL OR NULL = NULL OR load < 100 AND load > 100"));
+	}
+
+	[Fact]
+	public void ErrorsEndInAnSqlExceptionWithAMessage() {
+		string[][] cases = {
+			new[] { "SELECT core FROM", "unexpected end of statement" },
+			new[] { "SELECT core, FROM sys.cpu", "unexpected token: FROM" },
+			new[] { "SELECT label FROM sys.cpu WHERE label = 'x", "unterminated string" },
+			new[] { "SELECT foo FROM sys.cpu", "unknown column: foo" },
+			new[] { "SELECT core FROM sys.gpu", "no such table: sys.gpu" },
+			new[] { "SELECT core FROM sys.cpu WHERE load", "unexpected node: load" },
+			new[] { "SELECT core FROM sys.cpu WHERE count(*) > 1", "Group function not allowed here" },
+			new[] { "SELECT label + 1 FROM sys.cpu", "no arithmetic on strings" },
+			new[] { "SELECT core FROM sys.cpu WHERE label > 1", "cannot compare a number with a string" },
+		};
+		foreach (string[] c in cases)
+			Assert.Contains(c[1], Assert.Throws<SQLException>(() => Run(c[0])).Message);
+	}
+}
