@@ -72,6 +72,24 @@ public class EngineTests
 	}
 
 	[Fact]
+	public void GroupsWithAggregatesAndHaving() {
+		string sql = "SELECT state, count(*), sum(load), min(load), max(load), avg(core) FROM sys.cpu GROUP BY state";
+		Assert.Equal("state,count(*),sum(load),min(load),max(load),avg(core)|ok,2,52.75,12.5,40.25,1|hot,1,85,85,85,1|off,1,NULL,NULL,NULL,3", Run(sql));
+		MetaData meta = file.Query(sql).getMetaData();
+		Assert.Equal(new[] { 3, 1, 2, 2, 2, 1 }, Array.ConvertAll(new[] { "state", "count(*)", "sum(load)", "min(load)", "max(load)", "avg(core)" }, meta.getColumnType));
+		Assert.Equal("state|ok|hot", Run("SELECT state FROM sys.cpu GROUP BY state HAVING count(*) > 1 OR max(load) > 80"));
+		Assert.Equal("core / 2,n|1,2", Run("SELECT core / 2, count(*) n FROM sys.cpu GROUP BY core / 2 HAVING min(core) > 1 AND count(*) = 2"));
+	}
+
+	[Fact]
+	public void AggregatesSkipNullsHonourDistinctAndAnswerEmptyInput() {
+		Assert.Equal("count(load),count(all state),count(distinct state),sum(distinct core / 2),sum(load * 2)|3,4,3,1,275.5",
+			Run("SELECT count(load), count(all state), count(distinct state), sum(distinct core / 2), sum(load * 2) FROM sys.cpu"));
+		Assert.Equal("count(*),max(load),state|0,NULL,NULL", Run("SELECT count(*), max(load), state FROM sys.cpu WHERE core > 99"));
+		Assert.Equal("count(*)", Run("SELECT count(*) FROM sys.cpu HAVING count(*) > 10"));
+	}
+
+	[Fact]
 	public void ErrorsEndInAnSqlExceptionWithAMessage() {
 		string[][] cases = {
 			new[] { "SELECT core FROM", "unexpected end of statement" },

@@ -16,11 +16,16 @@ namespace Parser.Relative
 	{
 		private MetaData meta;
 		private List tuples;
+		/// <summary>
+		/// Lists of tuples, once grouped; null before.
+		/// </summary>
+		private List groups;
 		private int cursor = -1;
 
-		private Relation(MetaData meta, List tuples) {
+		private Relation(MetaData meta, List tuples, List groups = null) {
 			this.meta = meta;
 			this.tuples = tuples;
+			this.groups = groups;
 		}
 
 		/// <summary>
@@ -67,16 +72,55 @@ namespace Parser.Relative
 			return new Relation(meta, kept);
 		}
 
+		/// <summary>
+		/// Groups the tuples by the values of the clause's expressions, in order of first
+		/// appearance, NULLs together.
+		/// </summary>
 		public Relation groupby(AST clause) {
-			throw new SQLException("GROUP BY is not supported yet");
+			AST[] exprs = siblings(clause.getFirstChild());
+			System.Collections.Generic.Dictionary<Tuple, List> index = new System.Collections.Generic.Dictionary<Tuple, List>();
+			List grouped = new ArrayList();
+			TupleWalker walker = new TupleWalker();
+			Iterator ite = tuples.iterator();
+			while (ite.hasNext()) {
+				Tuple t = (Tuple)ite.next();
+				walker.setTuple(t);
+				Tuple key = new Tuple(meta, exprs.Select(x => walker.arith_expr(x)).ToArray());
+				List group;
+				if (!index.TryGetValue(key, out group)) {
+					index[key] = group = new ArrayList();
+					grouped.add(group);
+				}
+				group.add(t);
+			}
+			return new Relation(meta, tuples, grouped);
 		}
 
 		public Relation having(AST clause) {
-			throw new SQLException("HAVING is not supported yet");
+			List kept = new ArrayList();
+			Iterator ite = groupList().iterator();
+			while (ite.hasNext()) {
+				List group = (List)ite.next();
+				if (new GroupWalker(group).having(clause))
+					kept.add(group);
+			}
+			return new Relation(meta, tuples, kept);
 		}
 
 		/// <summary>
-		/// One column per SELECT_ELEMENT, named by the node's text and typed by TypeWalker.
+		/// The groups; all tuples are one group where there is no GROUP BY.
+		/// </summary>
+		private List groupList() {
+			if (groups != null)
+				return groups;
+			List all = new ArrayList();
+			all.add(tuples);
+			return all;
+		}
+
+		/// <summary>
+		/// One column per SELECT_ELEMENT, named by the node's text and typed by TypeWalker. A row
+		/// per tuple, or per group where the relation is grouped or the list holds an aggregate.
 		/// </summary>
 		public Relation select(AST tree) {
 			AST e = tree.getFirstChild();
@@ -91,12 +135,20 @@ namespace Parser.Relative
 			MetaData m = new MetaData(items.Select(i => i.getText()).ToArray(),
 				exprs.Select(x => ((TypeInfo)types.arith_expr(x)).getCode()).ToArray());
 
-			TupleWalker walker = new TupleWalker();
 			List rows = new ArrayList();
-			Iterator ite = tuples.iterator();
-			while (ite.hasNext()) {
-				walker.setTuple((Tuple)ite.next());
-				rows.add(new Tuple(m, exprs.Select(x => walker.arith_expr(x)).ToArray()));
+			if (groups != null || TreeTailor.getSubTree(tree, SqlWalkerTokenTypes.GROUP_FUNCTION) != null) {
+				Iterator groupIte = groupList().iterator();
+				while (groupIte.hasNext()) {
+					GroupWalker walker = new GroupWalker((List)groupIte.next());
+					rows.add(new Tuple(m, exprs.Select(x => walker.value(x)).ToArray()));
+				}
+			} else {
+				TupleWalker walker = new TupleWalker();
+				Iterator ite = tuples.iterator();
+				while (ite.hasNext()) {
+					walker.setTuple((Tuple)ite.next());
+					rows.add(new Tuple(m, exprs.Select(x => walker.arith_expr(x)).ToArray()));
+				}
 			}
 			return new Relation(m, rows);
 		}
