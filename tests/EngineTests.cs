@@ -90,6 +90,25 @@ public class EngineTests
 	}
 
 	[Fact]
+	public void DistinctAndOrderBy() {
+		Assert.Equal("state|ok|hot|off", Run("SELECT DISTINCT state FROM sys.cpu"));
+		Assert.Equal("rx|NULL|1200", Run("SELECT DISTINCT rx FROM net.eth, sys.cpu ORDER BY 1"));
+		Assert.Equal("state,core|hot,1|off,3|ok,2|ok,0", Run("SELECT state, core FROM sys.cpu ORDER BY 1, 2 DESC"));
+		Assert.Equal("s|hot|off|ok", Run("SELECT DISTINCT state AS s FROM sys.cpu ORDER BY s"));
+		Assert.Equal("state,count(*)|ok,2|hot,1|off,1", Run("SELECT state, count(*) FROM sys.cpu GROUP BY state ORDER BY count(*) DESC, state"));
+		Assert.Equal("state,n|off,1|hot,1|ok,2", Run("SELECT state, count(*) n FROM sys.cpu GROUP BY state ORDER BY 2, 1 DESC"));
+	}
+
+	[Fact]
+	public void OrderPutsNullFirstKeepsTiesAndReachesUnselectedColumns() {
+		Assert.Equal("core|3|0|2|1", Run("SELECT core FROM sys.cpu ORDER BY load"));
+		Assert.Equal("core|1|2|0|3", Run("SELECT core FROM sys.cpu ORDER BY load DESC"));
+		Assert.Equal("label|spare|cpu_2|cpu%1|cpu_0", Run("SELECT label FROM sys.cpu ORDER BY core DESC"));
+		Assert.Equal("l|spare|cpu_2|cpu_0|cpu%1", Run("SELECT label AS l FROM sys.cpu ORDER BY l DESC"));
+		Assert.Equal("core|3|0|2|1", Run("SELECT core FROM sys.cpu ORDER BY 0 - core * (core - 2) ASC"));
+	}
+
+	[Fact]
 	public void ErrorsEndInAnSqlExceptionWithAMessage() {
 		string[][] cases = {
 			new[] { "SELECT core FROM", "unexpected end of statement" },

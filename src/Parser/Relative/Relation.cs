@@ -119,17 +119,33 @@ namespace Parser.Relative
 		}
 
 		/// <summary>
-		/// One column per SELECT_ELEMENT, named by the node's text and typed by TypeWalker. A row
-		/// per tuple, or per group where the relation is grouped or the list holds an aggregate.
+		/// DISTINCT keeps the first of equal rows, NULLs being equal.
 		/// </summary>
 		public Relation select(AST tree) {
 			AST e = tree.getFirstChild();
-			if (e.Type == SqlWalkerTokenTypes.DISTINCT || e.Type == SqlWalkerTokenTypes.ALL)
+			bool distinct = e.Type == SqlWalkerTokenTypes.DISTINCT;
+			if (distinct || e.Type == SqlWalkerTokenTypes.ALL)
 				e = e.getNextSibling();
-			if (e.Type == SqlWalkerTokenTypes.ASTERISK)
-				return this;
+			Relation r = e.Type == SqlWalkerTokenTypes.ASTERISK ? this : project(tree, siblings(e));
+			if (!distinct)
+				return r;
 
-			AST[] items = siblings(e);
+			System.Collections.Generic.HashSet<Tuple> seen = new System.Collections.Generic.HashSet<Tuple>();
+			List kept = new ArrayList();
+			Iterator ite = r.tuples.iterator();
+			while (ite.hasNext()) {
+				Tuple t = (Tuple)ite.next();
+				if (seen.Add(t))
+					kept.add(t);
+			}
+			return new Relation(r.meta, kept);
+		}
+
+		/// <summary>
+		/// One column per SELECT_ELEMENT, named by the node's text and typed by TypeWalker. A row
+		/// per tuple, or per group where the relation is grouped or the list holds an aggregate.
+		/// </summary>
+		private Relation project(AST tree, AST[] items) {
 			AST[] exprs = items.Select(i => i.getFirstChild()).ToArray();
 			TypeWalker types = new TypeWalker(meta);
 			MetaData m = new MetaData(items.Select(i => i.getText()).ToArray(),
@@ -153,12 +169,62 @@ namespace Parser.Relative
 			return new Relation(m, rows);
 		}
 
+		/// <summary>
+		/// Sorts the rows by the clause's items, stable, ASC unless DESC, NULL before any value.
+		/// An INTEGER n is column n; other items are evaluated on the row.
+		/// </summary>
 		public Relation orderby(AST clause) {
-			throw new SQLException("ORDER BY is not supported yet");
+			return orderby(clause, null);
 		}
 
+		/// <summary>
+		/// As orderby(clause), but an item that the row can't evaluate, such as a column that is
+		/// not selected or an aggregate, is evaluated on row i of ro: tuple i, or group i where ro
+		/// is grouped.
+		/// </summary>
 		public Relation orderby(AST clause, Relation ro) {
-			throw new SQLException("ORDER BY is not supported yet");
+			System.Collections.Generic.List<AST> items = new System.Collections.Generic.List<AST>();
+			System.Collections.Generic.List<bool> desc = new System.Collections.Generic.List<bool>();
+			for (AST e = clause.getFirstChild(); e != null; e = e.getNextSibling()) {
+				if (e.Type == SqlWalkerTokenTypes.DESC) {
+					desc[desc.Count - 1] = true;
+				} else if (e.Type != SqlWalkerTokenTypes.ASC) {
+					items.Add(e);
+					desc.Add(false);
+				}
+			}
+			MatheOperator[][] keys = new MatheOperator[tuples.size()][];
+			for (int i = 0; i < keys.Length; i++)
+				keys[i] = items.Select(e => key(e, i, ro)).ToArray();
+
+			List sorted = new ArrayList();
+			foreach (int i in Enumerable.Range(0, keys.Length).OrderBy(i => keys[i],
+					System.Collections.Generic.Comparer<MatheOperator[]>.Create((a, b) => compare(a, b, desc))))
+				sorted.add(tuples.get(i));
+			return new Relation(meta, sorted);
+		}
+
+		private MatheOperator key(AST e, int i, Relation ro) {
+			Tuple row = (Tuple)tuples.get(i);
+			if (e.Type == SqlWalkerTokenTypes.INTEGER)
+				return row.values[int.Parse(e.getText()) - 1];
+			try {
+				return new TupleWalker(row).arith_expr(e);
+			} catch (SQLException) when (ro != null) {
+				if (ro.groups != null)
+					return new GroupWalker((List)ro.groups.get(i)).value(e);
+				return new TupleWalker((Tuple)ro.tuples.get(i)).arith_expr(e);
+			}
+		}
+
+		private static int compare(MatheOperator[] a, MatheOperator[] b, System.Collections.Generic.List<bool> desc) {
+			for (int k = 0; k < a.Length; k++) {
+				// NULL before any value
+				int c = a[k].isNull() || b[k].isNull() ? b[k].isNull().CompareTo(a[k].isNull()) : (int)a[k].compare(b[k]);
+				if (c != 0)
+					return desc[k] ? -c : c;
+			}
+			return 0;
 		}
 
 		private static AST[] siblings(AST first) {
