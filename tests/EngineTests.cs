@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
 using Parser;
 using Parser.Relative;
 using Xunit;
@@ -106,6 +108,23 @@ public class EngineTests
 		Assert.Equal("label|spare|cpu_2|cpu%1|cpu_0", Run("SELECT label FROM sys.cpu ORDER BY core DESC"));
 		Assert.Equal("l|spare|cpu_2|cpu_0|cpu%1", Run("SELECT label AS l FROM sys.cpu ORDER BY l DESC"));
 		Assert.Equal("core|3|0|2|1", Run("SELECT core FROM sys.cpu ORDER BY 0 - core * (core - 2) ASC"));
+	}
+
+	[Fact]
+	public void QueriesAStoredSnapshotByNumber() {
+		Assert.Equal("count(*)|4", Run("SELECT count(*) FROM sys.cpu", new Engine(0)));
+		Assert.Throws<SQLException>(() => Run("SELECT count(*) FROM sys.cpu", new Engine(7)));
+		Assert.Equal(3, Assert.Throws<SQLException>(() => new Engine(-2)).getErrorCode());
+	}
+
+	[Fact]
+	public void CollectsLiveSectionsThroughTheProxyOnceEach() {
+		Engine live = new Engine(-1);
+		Assert.Equal("core,load|0,3.5|1,97", Run("SELECT core, load FROM sys.cpu", live));
+		Assert.Equal("count(*)|4", Run("SELECT count(*) FROM sys.cpu, net.eth, sys.cpu", live));
+		Assert.Equal(new[] { "sys", "net" }, XDocument.Load("rt.xml").Root.Elements().Select(e => e.Name.LocalName));
+		Assert.Contains("Illegal table name", Assert.Throws<SQLException>(() => Run("SELECT core FROM cpu", live)).Message);
+		Assert.Contains("Data collect failed", Assert.Throws<SQLException>(() => Run("SELECT a FROM disk.sda", live)).Message);
 	}
 
 	[Fact]
