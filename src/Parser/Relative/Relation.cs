@@ -60,16 +60,18 @@ namespace Parser.Relative
 		}
 
 		public Relation where(AST clause) {
-			TupleWalker walker = new TupleWalker();
+			return new Relation(meta, filter(tuples, t => new TupleWalker((Tuple)t).where(clause)));
+		}
+
+		private static List filter(List items, Func<object, bool> keep) {
 			List kept = new ArrayList();
-			Iterator ite = tuples.iterator();
+			Iterator ite = items.iterator();
 			while (ite.hasNext()) {
-				Tuple t = (Tuple)ite.next();
-				walker.setTuple(t);
-				if (walker.where(clause))
-					kept.add(t);
+				object o = ite.next();
+				if (keep(o))
+					kept.add(o);
 			}
-			return new Relation(meta, kept);
+			return kept;
 		}
 
 		/// <summary>
@@ -97,14 +99,7 @@ namespace Parser.Relative
 		}
 
 		public Relation having(AST clause) {
-			List kept = new ArrayList();
-			Iterator ite = groupList().iterator();
-			while (ite.hasNext()) {
-				List group = (List)ite.next();
-				if (new GroupWalker(group).having(clause))
-					kept.add(group);
-			}
-			return new Relation(meta, tuples, kept);
+			return new Relation(meta, tuples, filter(groupList(), g => new GroupWalker((List)g).having(clause)));
 		}
 
 		/// <summary>
@@ -131,14 +126,7 @@ namespace Parser.Relative
 				return r;
 
 			System.Collections.Generic.HashSet<Tuple> seen = new System.Collections.Generic.HashSet<Tuple>();
-			List kept = new ArrayList();
-			Iterator ite = r.tuples.iterator();
-			while (ite.hasNext()) {
-				Tuple t = (Tuple)ite.next();
-				if (seen.Add(t))
-					kept.add(t);
-			}
-			return new Relation(r.meta, kept);
+			return new Relation(r.meta, filter(r.tuples, t => seen.Add((Tuple)t)));
 		}
 
 		/// <summary>
@@ -151,20 +139,13 @@ namespace Parser.Relative
 			MetaData m = new MetaData(items.Select(i => i.getText()).ToArray(),
 				exprs.Select(x => ((TypeInfo)types.arith_expr(x)).getCode()).ToArray());
 
+			bool grouped = groups != null || TreeTailor.getSubTree(tree, SqlWalkerTokenTypes.GROUP_FUNCTION) != null;
 			List rows = new ArrayList();
-			if (groups != null || TreeTailor.getSubTree(tree, SqlWalkerTokenTypes.GROUP_FUNCTION) != null) {
-				Iterator groupIte = groupList().iterator();
-				while (groupIte.hasNext()) {
-					GroupWalker walker = new GroupWalker((List)groupIte.next());
-					rows.add(new Tuple(m, exprs.Select(x => walker.value(x)).ToArray()));
-				}
-			} else {
-				TupleWalker walker = new TupleWalker();
-				Iterator ite = tuples.iterator();
-				while (ite.hasNext()) {
-					walker.setTuple((Tuple)ite.next());
-					rows.add(new Tuple(m, exprs.Select(x => walker.arith_expr(x)).ToArray()));
-				}
+			Iterator ite = (grouped ? groupList() : tuples).iterator();
+			while (ite.hasNext()) {
+				object o = ite.next();
+				Func<AST, MatheOperator> walk = grouped ? new GroupWalker((List)o).value : new TupleWalker((Tuple)o).arith_expr;
+				rows.add(new Tuple(m, exprs.Select(walk).ToArray()));
 			}
 			return new Relation(m, rows);
 		}
