@@ -187,7 +187,6 @@ public SqlWalker() {
 	public  bool  logical_expr(antlr.collections.AST _t) {
 		
 		
-		AST logical_expr_AST_in = (_t == null) ? (AST)antlr.TreeParser.ASTNULL : _t;
 		bool a;
 		bool c1 ;
 		bool c2 ;
@@ -202,7 +201,6 @@ public SqlWalker() {
 			// its next sibling is the shape every binary node uses. Without the restore, the walk
 			// would continue inside the children.
 			AST __t207 = _t;
-			AST tmp65_AST_in = (AST)_t;
 			match(_t,AND);
 			_t = _t.getFirstChild();
 			c1=logical_expr(_t);
@@ -217,7 +215,6 @@ public SqlWalker() {
 		case OR:
 		{
 			AST __t208 = _t;
-			AST tmp66_AST_in = (AST)_t;
 			match(_t,OR);
 			_t = _t.getFirstChild();
 			c1=logical_expr(_t);
@@ -232,7 +229,6 @@ public SqlWalker() {
 		case NOT:
 		{
 			AST __t209 = _t;
-			AST tmp67_AST_in = (AST)_t;
 			match(_t,NOT);
 			_t = _t.getFirstChild();
 			c1=logical_expr(_t);
@@ -278,7 +274,6 @@ public SqlWalker() {
 		Parser.Item.MatheOperator o2 ;
 		Parser.Item.MatheOperator escape = null;
 		
-		AST comp_exp_AST_in = (_t == null) ? (AST)antlr.TreeParser.ASTNULL : _t;
 		
 		if(null == _t)
 			_t = antlr.TreeParser.ASTNULL;
@@ -287,7 +282,6 @@ public SqlWalker() {
 		case EQ:
 		{
 			AST __t214 = _t;
-			AST tmp68_AST_in = (AST)_t;
 			match(_t,EQ);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
@@ -302,7 +296,6 @@ public SqlWalker() {
 		case NE:
 		{
 			AST __t215 = _t;
-			AST tmp69_AST_in = (AST)_t;
 			match(_t,NE);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
@@ -317,7 +310,6 @@ public SqlWalker() {
 		case LI:
 		{
 			AST __t216 = _t;
-			AST tmp70_AST_in = (AST)_t;
 			match(_t,LI);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
@@ -332,7 +324,6 @@ public SqlWalker() {
 		case GT:
 		{
 			AST __t217 = _t;
-			AST tmp71_AST_in = (AST)_t;
 			match(_t,GT);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
@@ -347,7 +338,6 @@ public SqlWalker() {
 		case LE:
 		{
 			AST __t218 = _t;
-			AST tmp72_AST_in = (AST)_t;
 			match(_t,LE);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
@@ -362,7 +352,6 @@ public SqlWalker() {
 		case GE:
 		{
 			AST __t219 = _t;
-			AST tmp73_AST_in = (AST)_t;
 			match(_t,GE);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
@@ -377,7 +366,6 @@ public SqlWalker() {
 		case LIKE:
 		{
 			AST __t220 = _t;
-			AST tmp74_AST_in = (AST)_t;
 			match(_t,LIKE);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
@@ -393,7 +381,6 @@ public SqlWalker() {
 			{
 			case ESCAPE:
 			{
-				AST tmp75_AST_in = (AST)_t;
 				match(_t,ESCAPE);
 				_t = _t.getNextSibling();
 				escape=string_literal(_t);
@@ -420,7 +407,6 @@ public SqlWalker() {
 		case NOT_LIKE:
 		{
 			AST __t223 = _t;
-			AST tmp76_AST_in = (AST)_t;
 			match(_t,NOT_LIKE);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
@@ -433,7 +419,6 @@ public SqlWalker() {
 			{
 			case ESCAPE:
 			{
-				AST tmp77_AST_in = (AST)_t;
 				match(_t,ESCAPE);
 				_t = _t.getNextSibling();
 				escape=string_literal(_t);
@@ -458,7 +443,6 @@ public SqlWalker() {
 		case IS_NULL:
 		{
 			AST __t227 = _t;
-			AST tmp78_AST_in = (AST)_t;
 			match(_t,IS_NULL);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
@@ -471,7 +455,6 @@ public SqlWalker() {
 		case IS_NOT_NULL:
 		{
 			AST __t228 = _t;
-			AST tmp79_AST_in = (AST)_t;
 			match(_t,IS_NOT_NULL);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
@@ -500,7 +483,6 @@ public SqlWalker() {
 		 Parser.Item.MatheOperator  expr ;
 		
 		
-		AST arith_expr_AST_in = (_t == null) ? (AST)antlr.TreeParser.ASTNULL : _t;
 		Parser.Item.MatheOperator o1 ;
 		Parser.Item.MatheOperator o2 ;
 		
@@ -511,7 +493,6 @@ public SqlWalker() {
 		case PLUS:
 		{
 			AST __t229 = _t;
-			AST tmp80_AST_in = (AST)_t;
 			match(_t,PLUS);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
@@ -526,7 +507,6 @@ public SqlWalker() {
 		case MINUS:
 		{
 			AST __t230 = _t;
-			AST tmp81_AST_in = (AST)_t;
 			match(_t,MINUS);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
@@ -541,7 +521,6 @@ public SqlWalker() {
 		case ASTERISK:
 		{
 			AST __t231 = _t;
-			AST tmp82_AST_in = (AST)_t;
 			match(_t,ASTERISK);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
@@ -557,7 +536,6 @@ public SqlWalker() {
 		case DIVIDE:
 		{
 			AST __t232 = _t;
-			AST tmp83_AST_in = (AST)_t;
 			match(_t,DIVIDE);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
@@ -609,7 +587,6 @@ public SqlWalker() {
 		 Parser.Item.MatheOperator  string_exp ;
 		
 		
-		AST string_literal_AST_in = (_t == null) ? (AST)antlr.TreeParser.ASTNULL : _t;
 		AST ul = null;
 		AST al = null;
 		
@@ -619,7 +596,7 @@ public SqlWalker() {
 		{
 		case UNICODE_LITERAL:
 		{
-			ul = (AST)_t;
+			ul = _t;
 			match(_t,UNICODE_LITERAL);
 			_t = _t.getNextSibling();
 			 // Substring(1) drops the leading character of a Unicode literal. The text must be at
@@ -629,7 +606,7 @@ public SqlWalker() {
 		}
 		case ASCII_LITERAL:
 		{
-			al = (AST)_t;
+			al = _t;
 			match(_t,ASCII_LITERAL);
 			_t = _t.getNextSibling();
 			 string_exp =  makeString(al.getText(), "'") ; 
@@ -652,7 +629,6 @@ public SqlWalker() {
 		 Parser.Item.MatheOperator  unary ;
 		
 		
-		AST unary_expr_AST_in = (_t == null) ? (AST)antlr.TreeParser.ASTNULL : _t;
 		Parser.Item.MatheOperator o1;
 		
 		if(null == _t)
@@ -662,7 +638,6 @@ public SqlWalker() {
 		case UNARY_MINUS:
 		{
 			AST __t235 = _t;
-			AST tmp97_AST_in = (AST)_t;
 			match(_t,UNARY_MINUS);
 			_t = _t.getFirstChild();
 			o1=unary_expr(_t);
@@ -675,7 +650,6 @@ public SqlWalker() {
 		case UNARY_PLUS:
 		{
 			AST __t236 = _t;
-			AST tmp98_AST_in = (AST)_t;
 			match(_t,UNARY_PLUS);
 			_t = _t.getFirstChild();
 			 unary  =  unary_expr(_t) ; 
@@ -722,14 +696,12 @@ public SqlWalker() {
 		 Parser.Item.MatheOperator  atom ;
 		
 		
-		AST atom_expr_AST_in = (_t == null) ? (AST)antlr.TreeParser.ASTNULL : _t;
 		AST f = null;
 		AST acc = null;
 		AST ac = null;
 		AST mi = null;
 		AST ma = null;
 		AST group_id = null;
-		AST display_column = null;
 		Parser.Item.StringItem si;
 		Parser.Item.MatheOperator ae ;
 		
@@ -740,7 +712,6 @@ public SqlWalker() {
 		case GROUP_FUNCTION:
 		{
 			AST __t238 = _t;
-			AST tmp99_AST_in = (AST)_t;
 			// GROUP_FUNCTION is only a wrapper. Its single child is evaluated as the atom.
 			match(_t,GROUP_FUNCTION);
 			_t = _t.getFirstChild();
@@ -752,7 +723,7 @@ public SqlWalker() {
 		}
 		case GROUP_ELEMENT:
 		{
-			group_id = (AST)_t;
+			group_id = _t;
 			match(_t,GROUP_ELEMENT);
 			_t = _t.getNextSibling();
 			 atom =  groupID(group_id.getText()) ; 
@@ -772,7 +743,6 @@ public SqlWalker() {
 		case COUNT:
 		{
 			AST __t240 = _t;
-			AST tmp100_AST_in = (AST)_t;
 			match(_t,COUNT);
 			_t = _t.getFirstChild();
 			atom=count_function(_t);
@@ -784,7 +754,6 @@ public SqlWalker() {
 		case SUM:
 		{
 			AST __t241 = _t;
-			AST tmp101_AST_in = (AST)_t;
 			match(_t,SUM);
 			_t = _t.getFirstChild();
 			{
@@ -793,14 +762,13 @@ public SqlWalker() {
 			{
 			case ALL:
 			{
-				AST tmp102_AST_in = (AST)_t;
 				match(_t,ALL);
 				_t = _t.getNextSibling();
 				break;
 			}
 			case DISTINCT:
 			{
-				acc = (AST)_t;
+				acc = _t;
 				match(_t,DISTINCT);
 				_t = _t.getNextSibling();
 				break;
@@ -851,7 +819,6 @@ public SqlWalker() {
 		case AVG:
 		{
 			AST __t243 = _t;
-			AST tmp103_AST_in = (AST)_t;
 			match(_t,AVG);
 			_t = _t.getFirstChild();
 			{
@@ -861,14 +828,13 @@ public SqlWalker() {
 			{
 			case ALL:
 			{
-				AST tmp104_AST_in = (AST)_t;
 				match(_t,ALL);
 				_t = _t.getNextSibling();
 				break;
 			}
 			case DISTINCT:
 			{
-				ac = (AST)_t;
+				ac = _t;
 				match(_t,DISTINCT);
 				_t = _t.getNextSibling();
 				break;
@@ -918,7 +884,6 @@ public SqlWalker() {
 		case MIN:
 		{
 			AST __t245 = _t;
-			AST tmp105_AST_in = (AST)_t;
 			match(_t,MIN);
 			_t = _t.getFirstChild();
 			{
@@ -928,14 +893,13 @@ public SqlWalker() {
 			{
 			case ALL:
 			{
-				AST tmp106_AST_in = (AST)_t;
 				match(_t,ALL);
 				_t = _t.getNextSibling();
 				break;
 			}
 			case DISTINCT:
 			{
-				mi = (AST)_t;
+				mi = _t;
 				match(_t,DISTINCT);
 				_t = _t.getNextSibling();
 				break;
@@ -985,7 +949,6 @@ public SqlWalker() {
 		case MAX:
 		{
 			AST __t247 = _t;
-			AST tmp107_AST_in = (AST)_t;
 			match(_t,MAX);
 			_t = _t.getFirstChild();
 			{
@@ -995,14 +958,13 @@ public SqlWalker() {
 			{
 			case ALL:
 			{
-				AST tmp108_AST_in = (AST)_t;
 				match(_t,ALL);
 				_t = _t.getNextSibling();
 				break;
 			}
 			case DISTINCT:
 			{
-				ma = (AST)_t;
+				ma = _t;
 				match(_t,DISTINCT);
 				_t = _t.getNextSibling();
 				break;
@@ -1062,7 +1024,7 @@ public SqlWalker() {
 		}
 		case SELECT_ITEM:
 		{
-			f = (AST)_t;
+			f = _t;
 			match(_t,SELECT_ITEM);
 			_t = _t.getNextSibling();
 			 atom =  evaluate(f.getText()) ; 
@@ -1073,7 +1035,6 @@ public SqlWalker() {
 			// A DISPLAY_COLUMN node holds the dotted parts as its children, so the walk descends
 			// into them and then resumes after the node.
 			AST __t249 = _t;
-			display_column = (AST)_t;
 			match(_t,DISPLAY_COLUMN);
 			_t = _t.getFirstChild();
 			atom=displayed_column(_t);
@@ -1098,7 +1059,6 @@ public SqlWalker() {
 		 Parser.Item.MatheOperator  cst_exp ;
 		
 		
-		AST constant_AST_in = (_t == null) ? (AST)antlr.TreeParser.ASTNULL : _t;
 		AST c = null;
 		AST r = null;
 		AST h = null;
@@ -1109,7 +1069,7 @@ public SqlWalker() {
 		{
 		case INTEGER:
 		{
-			c = (AST)_t;
+			c = _t;
 			match(_t,INTEGER);
 			_t = _t.getNextSibling();
 			 // Convert.ToInt32 throws OverflowException above 2147483647 and FormatException on
@@ -1119,7 +1079,7 @@ public SqlWalker() {
 		}
 		case REAL:
 		{
-			r = (AST)_t;
+			r = _t;
 			match(_t,REAL);
 			_t = _t.getNextSibling();
 			 cst_exp =  makeFloat(float.Parse(r.getText())) ; 
@@ -1127,7 +1087,6 @@ public SqlWalker() {
 		}
 		case NULL:
 		{
-			AST tmp117_AST_in = (AST)_t;
 			match(_t,NULL);
 			_t = _t.getNextSibling();
 			 cst_exp =  makeNull() ; 
@@ -1142,7 +1101,7 @@ public SqlWalker() {
 		}
 		case HEX_LITERAL:
 		{
-			h = (AST)_t;
+			h = _t;
 			match(_t,HEX_LITERAL);
 			_t = _t.getNextSibling();
 			 // Substring(2) skips the two-character prefix. For example, "0x1F" becomes "1F",
@@ -1169,7 +1128,6 @@ public SqlWalker() {
 		 Parser.Item.MatheOperator  count_element ;
 		
 		
-		AST count_function_AST_in = (_t == null) ? (AST)antlr.TreeParser.ASTNULL : _t;
 		Parser.Item.MatheOperator op ;
 		
 		if(null == _t)
@@ -1178,7 +1136,6 @@ public SqlWalker() {
 		{
 		case ASTERISK:
 		{
-			AST tmp118_AST_in = (AST)_t;
 			match(_t,ASTERISK);
 			_t = _t.getNextSibling();
 			 count_element =  count(true, null) ; 
@@ -1186,7 +1143,6 @@ public SqlWalker() {
 		}
 		case ALL:
 		{
-			AST tmp119_AST_in = (AST)_t;
 			match(_t,ALL);
 			_t = _t.getNextSibling();
 			op=arith_expr(_t);
@@ -1196,7 +1152,6 @@ public SqlWalker() {
 		}
 		case DISTINCT:
 		{
-			AST tmp120_AST_in = (AST)_t;
 			match(_t,DISTINCT);
 			_t = _t.getNextSibling();
 			op=arith_expr(_t);
@@ -1221,7 +1176,6 @@ public SqlWalker() {
 		 Parser.Item.StringItem  id ;
 		
 		
-		AST identifier_AST_in = (_t == null) ? (AST)antlr.TreeParser.ASTNULL : _t;
 		AST nqi = null;
 		AST qi = null;
 		
@@ -1231,7 +1185,7 @@ public SqlWalker() {
 		{
 		case NON_QUOTED_IDENTIFIER:
 		{
-			nqi = (AST)_t;
+			nqi = _t;
 			match(_t,NON_QUOTED_IDENTIFIER);
 			_t = _t.getNextSibling();
 			 id =  new Parser.Item.StringItem(nqi.getText()); 
@@ -1239,7 +1193,7 @@ public SqlWalker() {
 		}
 		case QUOTED_IDENTIFIER:
 		{
-			qi = (AST)_t;
+			qi = _t;
 			match(_t,QUOTED_IDENTIFIER);
 			_t = _t.getNextSibling();
 			 id =  new Parser.Item.StringItem(qi.getText(), "\"[]"); 
@@ -1263,18 +1217,15 @@ public SqlWalker() {
 		 Parser.Item.MatheOperator  expr ;
 		
 		
-		AST displayed_column_AST_in = (_t == null) ? (AST)antlr.TreeParser.ASTNULL : _t;
 		Parser.Item.StringItem sid1, sid2, sid3;
 		System.String column;
 		
 		sid1=identifier(_t);
 		_t = retTree_;
-		AST tmp121_AST_in = (AST)_t;
 		match(_t,DOT);
 		_t = _t.getNextSibling();
 		sid2=identifier(_t);
 		_t = retTree_;
-		AST tmp123_AST_in = (AST)_t;
 		match(_t,DOT);
 		_t = _t.getNextSibling();
 		sid3=identifier(_t);
