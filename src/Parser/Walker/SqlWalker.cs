@@ -200,40 +200,40 @@ public SqlWalker() {
 			// Saving the parent, descending into its children, then restoring it and stepping to
 			// its next sibling is the shape every binary node uses. Without the restore, the walk
 			// would continue inside the children.
-			AST __t207 = _t;
+			AST parent = _t;
 			match(_t,AND);
 			_t = _t.getFirstChild();
 			c1=logical_expr(_t);
 			_t = retTree_;
 			c2=logical_expr(_t);
 			_t = retTree_;
-			_t = __t207;
+			_t = parent;
 			_t = _t.getNextSibling();
 			 a =  c1 && c2 ; 
 			break;
 		}
 		case OR:
 		{
-			AST __t208 = _t;
+			AST parent = _t;
 			match(_t,OR);
 			_t = _t.getFirstChild();
 			c1=logical_expr(_t);
 			_t = retTree_;
 			c2=logical_expr(_t);
 			_t = retTree_;
-			_t = __t208;
+			_t = parent;
 			_t = _t.getNextSibling();
 			 a =  c1 || c2 ; 
 			break;
 		}
 		case NOT:
 		{
-			AST __t209 = _t;
+			AST parent = _t;
 			match(_t,NOT);
 			_t = _t.getFirstChild();
 			c1=logical_expr(_t);
 			_t = retTree_;
-			_t = __t209;
+			_t = parent;
 			_t = _t.getNextSibling();
 			 a =  !c1 ; 
 			break;
@@ -281,91 +281,91 @@ public SqlWalker() {
 		{
 		case EQ:
 		{
-			AST __t214 = _t;
+			AST parent = _t;
 			match(_t,EQ);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
 			_t = retTree_;
 			o2=arith_expr(_t);
 			_t = retTree_;
-			_t = __t214;
+			_t = parent;
 			_t = _t.getNextSibling();
 			 a =  o1.eq(o2) ; 
 			break;
 		}
 		case NE:
 		{
-			AST __t215 = _t;
+			AST parent = _t;
 			match(_t,NE);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
 			_t = retTree_;
 			o2=arith_expr(_t);
 			_t = retTree_;
-			_t = __t215;
+			_t = parent;
 			_t = _t.getNextSibling();
 			 a =  o1.ne(o2) ; 
 			break;
 		}
 		case LI:
 		{
-			AST __t216 = _t;
+			AST parent = _t;
 			match(_t,LI);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
 			_t = retTree_;
 			o2=arith_expr(_t);
 			_t = retTree_;
-			_t = __t216;
+			_t = parent;
 			_t = _t.getNextSibling();
 			 a =  o1.lt(o2) ; 
 			break;
 		}
 		case GT:
 		{
-			AST __t217 = _t;
+			AST parent = _t;
 			match(_t,GT);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
 			_t = retTree_;
 			o2=arith_expr(_t);
 			_t = retTree_;
-			_t = __t217;
+			_t = parent;
 			_t = _t.getNextSibling();
 			 a =  o1.gt(o2) ; 
 			break;
 		}
 		case LE:
 		{
-			AST __t218 = _t;
+			AST parent = _t;
 			match(_t,LE);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
 			_t = retTree_;
 			o2=arith_expr(_t);
 			_t = retTree_;
-			_t = __t218;
+			_t = parent;
 			_t = _t.getNextSibling();
 			 a =  o1.le(o2) ; 
 			break;
 		}
 		case GE:
 		{
-			AST __t219 = _t;
+			AST parent = _t;
 			match(_t,GE);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
 			_t = retTree_;
 			o2=arith_expr(_t);
 			_t = retTree_;
-			_t = __t219;
+			_t = parent;
 			_t = _t.getNextSibling();
 			 a =  o1.ge(o2) ; 
 			break;
 		}
 		case LIKE:
 		{
-			AST __t220 = _t;
+			AST parent = _t;
 			match(_t,LIKE);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
@@ -397,7 +397,7 @@ public SqlWalker() {
 			}
 			}
 			}
-			_t = __t220;
+			_t = parent;
 			_t = _t.getNextSibling();
 			 // The third argument is true for LIKE and false for NOT LIKE. escape stays null when
 			 // no ESCAPE clause was given.
@@ -406,7 +406,7 @@ public SqlWalker() {
 		}
 		case NOT_LIKE:
 		{
-			AST __t223 = _t;
+			AST parent = _t;
 			match(_t,NOT_LIKE);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
@@ -435,31 +435,31 @@ public SqlWalker() {
 			}
 			}
 			}
-			_t = __t223;
+			_t = parent;
 			_t = _t.getNextSibling();
 			 a =  o1.like(o2, escape, false) ; 
 			break;
 		}
 		case IS_NULL:
 		{
-			AST __t227 = _t;
+			AST parent = _t;
 			match(_t,IS_NULL);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
 			_t = retTree_;
-			_t = __t227;
+			_t = parent;
 			_t = _t.getNextSibling();
 			 a =  o1.isNull() ; 
 			break;
 		}
 		case IS_NOT_NULL:
 		{
-			AST __t228 = _t;
+			AST parent = _t;
 			match(_t,IS_NOT_NULL);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
 			_t = retTree_;
-			_t = __t228;
+			_t = parent;
 			_t = _t.getNextSibling();
 			 // IS NOT NULL is the negation of isNull on the same single operand.
 			 a =  !o1.isNull() ; 
@@ -492,42 +492,42 @@ public SqlWalker() {
 		{
 		case PLUS:
 		{
-			AST __t229 = _t;
+			AST parent = _t;
 			match(_t,PLUS);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
 			_t = retTree_;
 			o2=arith_expr(_t);
 			_t = retTree_;
-			_t = __t229;
+			_t = parent;
 			_t = _t.getNextSibling();
 			 expr =  o1.plus(o2) ; 
 			break;
 		}
 		case MINUS:
 		{
-			AST __t230 = _t;
+			AST parent = _t;
 			match(_t,MINUS);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
 			_t = retTree_;
 			o2=arith_expr(_t);
 			_t = retTree_;
-			_t = __t230;
+			_t = parent;
 			_t = _t.getNextSibling();
 			 expr =  o1.minus(o2) ; 
 			break;
 		}
 		case ASTERISK:
 		{
-			AST __t231 = _t;
+			AST parent = _t;
 			match(_t,ASTERISK);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
 			_t = retTree_;
 			o2=arith_expr(_t);
 			_t = retTree_;
-			_t = __t231;
+			_t = parent;
 			_t = _t.getNextSibling();
 			 // ASTERISK in arithmetic position is multiplication. In count it means count(*).
 			 expr =  o1.star(o2) ; 
@@ -535,14 +535,14 @@ public SqlWalker() {
 		}
 		case DIVIDE:
 		{
-			AST __t232 = _t;
+			AST parent = _t;
 			match(_t,DIVIDE);
 			_t = _t.getFirstChild();
 			o1=arith_expr(_t);
 			_t = retTree_;
 			o2=arith_expr(_t);
 			_t = retTree_;
-			_t = __t232;
+			_t = parent;
 			_t = _t.getNextSibling();
 			 expr =  o1.div(o2) ; 
 			break;
@@ -637,24 +637,24 @@ public SqlWalker() {
 		{
 		case UNARY_MINUS:
 		{
-			AST __t235 = _t;
+			AST parent = _t;
 			match(_t,UNARY_MINUS);
 			_t = _t.getFirstChild();
 			o1=unary_expr(_t);
 			_t = retTree_;
-			_t = __t235;
+			_t = parent;
 			_t = _t.getNextSibling();
 			 unary =  o1.negate() ; 
 			break;
 		}
 		case UNARY_PLUS:
 		{
-			AST __t236 = _t;
+			AST parent = _t;
 			match(_t,UNARY_PLUS);
 			_t = _t.getFirstChild();
 			 unary  =  unary_expr(_t) ; 
 			_t = retTree_;
-			_t = __t236;
+			_t = parent;
 			_t = _t.getNextSibling();
 			break;
 		}
@@ -696,11 +696,11 @@ public SqlWalker() {
 		 Parser.Item.MatheOperator  atom ;
 		
 		
-		AST f = null;
-		AST acc = null;
-		AST ac = null;
-		AST mi = null;
-		AST ma = null;
+		AST item = null;
+		AST sumDistinct = null;
+		AST avgDistinct = null;
+		AST minDistinct = null;
+		AST maxDistinct = null;
 		AST group_id = null;
 		Parser.Item.StringItem si;
 		Parser.Item.MatheOperator ae ;
@@ -711,13 +711,13 @@ public SqlWalker() {
 		{
 		case GROUP_FUNCTION:
 		{
-			AST __t238 = _t;
+			AST parent = _t;
 			// GROUP_FUNCTION is only a wrapper. Its single child is evaluated as the atom.
 			match(_t,GROUP_FUNCTION);
 			_t = _t.getFirstChild();
 			 atom  =  atom_expr(_t) ; 
 			_t = retTree_;
-			_t = __t238;
+			_t = parent;
 			_t = _t.getNextSibling();
 			break;
 		}
@@ -742,18 +742,18 @@ public SqlWalker() {
 		}
 		case COUNT:
 		{
-			AST __t240 = _t;
+			AST parent = _t;
 			match(_t,COUNT);
 			_t = _t.getFirstChild();
 			atom=count_function(_t);
 			_t = retTree_;
-			_t = __t240;
+			_t = parent;
 			_t = _t.getNextSibling();
 			break;
 		}
 		case SUM:
 		{
-			AST __t241 = _t;
+			AST parent = _t;
 			match(_t,SUM);
 			_t = _t.getFirstChild();
 			{
@@ -768,7 +768,7 @@ public SqlWalker() {
 			}
 			case DISTINCT:
 			{
-				acc = _t;
+				sumDistinct = _t;
 				match(_t,DISTINCT);
 				_t = _t.getNextSibling();
 				break;
@@ -807,22 +807,22 @@ public SqlWalker() {
 			}
 			ae=arith_expr(_t);
 			_t = retTree_;
-			_t = __t241;
+			_t = parent;
 			_t = _t.getNextSibling();
 			
 								// DISTINCT passes false, while ALL or no quantifier passes true.
-								if (acc!=null) atom=sum(false,ae);
+								if (sumDistinct!=null) atom=sum(false,ae);
 							else atom=sum(true,ae);
 						
 			break;
 		}
 		case AVG:
 		{
-			AST __t243 = _t;
+			AST parent = _t;
 			match(_t,AVG);
 			_t = _t.getFirstChild();
 			{
-			// Same quantifier check as for sum, with DISTINCT remembered in ac.
+			// Same quantifier check as for sum, with DISTINCT remembered in avgDistinct.
 			if (_t == null) _t = ASTNULL;
 			switch ( _t.Type )
 			{
@@ -834,7 +834,7 @@ public SqlWalker() {
 			}
 			case DISTINCT:
 			{
-				ac = _t;
+				avgDistinct = _t;
 				match(_t,DISTINCT);
 				_t = _t.getNextSibling();
 				break;
@@ -873,21 +873,21 @@ public SqlWalker() {
 			}
 			ae=arith_expr(_t);
 			_t = retTree_;
-			_t = __t243;
+			_t = parent;
 			_t = _t.getNextSibling();
 			
-								if (ac!=null) atom=avg(false,ae);
+								if (avgDistinct!=null) atom=avg(false,ae);
 							else atom=avg(true,ae);
 						
 			break;
 		}
 		case MIN:
 		{
-			AST __t245 = _t;
+			AST parent = _t;
 			match(_t,MIN);
 			_t = _t.getFirstChild();
 			{
-			// Same quantifier check, with DISTINCT remembered in mi.
+			// Same quantifier check, with DISTINCT remembered in minDistinct.
 			if (_t == null) _t = ASTNULL;
 			switch ( _t.Type )
 			{
@@ -899,7 +899,7 @@ public SqlWalker() {
 			}
 			case DISTINCT:
 			{
-				mi = _t;
+				minDistinct = _t;
 				match(_t,DISTINCT);
 				_t = _t.getNextSibling();
 				break;
@@ -938,21 +938,21 @@ public SqlWalker() {
 			}
 			ae=arith_expr(_t);
 			_t = retTree_;
-			_t = __t245;
+			_t = parent;
 			_t = _t.getNextSibling();
 			
-								if (mi!=null) atom=min(false,ae);
+								if (minDistinct!=null) atom=min(false,ae);
 							else atom=min(true,ae);
 						
 			break;
 		}
 		case MAX:
 		{
-			AST __t247 = _t;
+			AST parent = _t;
 			match(_t,MAX);
 			_t = _t.getFirstChild();
 			{
-			// Same quantifier check, with DISTINCT remembered in ma.
+			// Same quantifier check, with DISTINCT remembered in maxDistinct.
 			if (_t == null) _t = ASTNULL;
 			switch ( _t.Type )
 			{
@@ -964,7 +964,7 @@ public SqlWalker() {
 			}
 			case DISTINCT:
 			{
-				ma = _t;
+				maxDistinct = _t;
 				match(_t,DISTINCT);
 				_t = _t.getNextSibling();
 				break;
@@ -1003,10 +1003,10 @@ public SqlWalker() {
 			}
 			ae=arith_expr(_t);
 			_t = retTree_;
-			_t = __t247;
+			_t = parent;
 			_t = _t.getNextSibling();
 			
-								if (ma!=null) atom=max(false,ae);
+								if (maxDistinct!=null) atom=max(false,ae);
 							else atom=max(true,ae);
 						
 			break;
@@ -1024,22 +1024,22 @@ public SqlWalker() {
 		}
 		case SELECT_ITEM:
 		{
-			f = _t;
+			item = _t;
 			match(_t,SELECT_ITEM);
 			_t = _t.getNextSibling();
-			 atom =  evaluate(f.getText()) ; 
+			 atom =  evaluate(item.getText()) ; 
 			break;
 		}
 		case DISPLAY_COLUMN:
 		{
 			// A DISPLAY_COLUMN node holds the dotted parts as its children, so the walk descends
 			// into them and then resumes after the node.
-			AST __t249 = _t;
+			AST parent = _t;
 			match(_t,DISPLAY_COLUMN);
 			_t = _t.getFirstChild();
 			atom=displayed_column(_t);
 			_t = retTree_;
-			_t = __t249;
+			_t = parent;
 			_t = _t.getNextSibling();
 			break;
 		}
