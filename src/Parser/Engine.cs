@@ -101,8 +101,7 @@ namespace Parser
 			// order by order of selections
 			try {
 				AST sel = select.getFirstChild();
-				int t = sel.Type;
-				if (t == SqlWalkerTokenTypes.DISTINCT)
+				if (sel.Type == SqlWalkerTokenTypes.DISTINCT)
 					return 0;
 			} catch (Exception) {
 				return -1;

@@ -10,7 +10,7 @@ namespace Parser.Walker
 	/// </summary>
 	internal class TupleWalker : SqlWalker
 	{
-		private Relative.Tuple source;
+		private Relative.Tuple tuple;
 
 		public TupleWalker(){}
 
@@ -19,11 +19,11 @@ namespace Parser.Walker
 		/// fail.
 		/// </summary>
 		public TupleWalker(Relative.Tuple tup){
-			source = tup;
+			tuple = tup;
 		}
 
 		public void setTuple(Relative.Tuple tup){
-			source = tup;
+			tuple = tup;
 		}
 
 		protected override Item.MatheOperator count(bool all, Item.MatheOperator expr) {
@@ -55,7 +55,7 @@ namespace Parser.Walker
 		}
 		
 		protected override Item.MatheOperator evaluate(string column){
-			return source.getValue(column);
+			return tuple.getValue(column);
 		}
 
 		protected override Item.MatheOperator makeInt(Int32 i){

@@ -35,13 +35,13 @@ namespace Source.Provider
 		/// Builds one provider per table name, all reading the same snapshot file, in table order.
 		/// </summary>
 		public List GetProviders(List tables){
-			List tps = new LinkedList();
+			List providers = new LinkedList();
 
 			Iterator ite = tables.iterator();
 			while (ite.hasNext()){
-				tps.add(GetProvider((string)ite.next()));
+				providers.add(GetProvider((string)ite.next()));
 			}
-			return tps;
+			return providers;
 		}
 	}
 }

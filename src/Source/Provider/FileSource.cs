@@ -21,14 +21,14 @@ namespace Source.Provider
 		}
 
 		public List GetProviders(List tables){
-			List tps = new ArrayList();
+			List providers = new ArrayList();
 
 			Iterator ite = tables.iterator();
 			while (ite.hasNext()){
 				IProvider p = new XmlProvider(xml, (string)ite.next());
-				tps.add(p);
+				providers.add(p);
 			}
-			return tps;
+			return providers;
 		}
 	}
 }

@@ -32,14 +32,14 @@ namespace Source.Provider
 		/// repeated collection.
 		/// </summary>
 		private void CollectData(List tables, string path) {
-			List sns = new ArrayList(tables.size());
+			List sections = new ArrayList(tables.size());
 			Iterator ite = tables.iterator();
-			string tmp, sec;
+			string table, section;
 			while (ite.hasNext()){
-				tmp = (string)ite.next();
-				sec = GetSection(tmp);
-				if (!sns.contains(sec))
-					sns.add(sec);
+				table = (string)ite.next();
+				section = GetSection(table);
+				if (!sections.contains(section))
+					sections.add(section);
 			}
 			SnapshotManager mgr = SnapshotManager.Instance();
 			// The temporary file goes in TEMP, else TMP, else the working directory as tmp.xml.
@@ -54,7 +54,7 @@ namespace Source.Provider
 			}
 			
 
-			int result = mgr.CollectSections(sns, path, tmpdir);
+			int result = mgr.CollectSections(sections, path, tmpdir);
 			// Only -2 counts as failure; any other result goes ahead and reads whatever is in the
 			// output file.
 			if (result == -2)
@@ -68,14 +68,14 @@ namespace Source.Provider
 			
 			CollectData(tables, path);
 
-			List tps = new ArrayList();
+			List providers = new ArrayList();
 			Iterator ite = tables.iterator();
 			while (ite.hasNext()){
 				IProvider p = new XmlProvider(path, (string)ite.next());
-				tps.add(p);
+				providers.add(p);
 			}
 			
-			return tps;
+			return providers;
 		}
 	}
 }
