@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using Parser;
@@ -71,6 +72,13 @@ public class EngineTests
 	public void ArithmeticKeepsIntegersApartFromRealsAndPassesNullOn() {
 		Assert.Equal("7 / 2,7 / 2.0,7 - 2 * 3,(7 - 2) * -3,load + 1,core - NULL|3,3.5,1,-15,NULL,NULL", Run("SELECT 7 / 2, 7 / 2.0, 7 - 2 * 3, (7 - 2) * -3, load + 1, core - NULL FROM sys.cpu WHERE core = 3"));
 		Assert.Equal("core", Cores("load = NULL OR NULL = NULL OR load < 100 AND load > 100"));
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try {
+			Assert.Equal("7 / 2.0|3.5", Run("SELECT 7 / 2.0 FROM sys.cpu WHERE core = 0"));
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

@@ -1082,7 +1082,7 @@ public SqlWalker() {
 			r = _t;
 			match(_t,REAL);
 			_t = _t.getNextSibling();
-			 cst_exp =  makeFloat(float.Parse(r.getText())) ; 
+			 cst_exp =  makeFloat(float.Parse(r.getText(), System.Globalization.CultureInfo.InvariantCulture)) ; 
 			break;
 		}
 		case NULL:
